@@ -324,9 +324,9 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
             return null;
         }
 
-        private void btnSelectUnbSelectAll_Click(object sender, RoutedEventArgs e)
+        private void btnSelectUnselectAll_Click(object sender, RoutedEventArgs e)
         {
-            if (btnSelectUnbSelectAll.Content.ToString().ToLower() == (Application.Current.TryFindResource("SelectAll")?.ToString()?.ToLower()))
+            if (btnSelectUnselectAll.Content.ToString().ToLower() == (Application.Current.TryFindResource("SelectAll")?.ToString()?.ToLower()))
             {
                 foreach (LightBulb item in ConnectedBulbs.Items)
                 {
@@ -360,7 +360,7 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
         }
         private void SetSelectUnSelectText()
         {
-            btnSelectUnbSelectAll.Content = ConnectedBulbs.SelectedItems != null && ConnectedBulbs.SelectedItems.Count > 1 ? Application.Current.TryFindResource("UnselectAll")?.ToString() : Application.Current.TryFindResource("SelectAll")?.ToString();
+            btnSelectUnselectAll.Content = ConnectedBulbs.SelectedItems != null && ConnectedBulbs.SelectedItems.Count > 1 ? Application.Current.TryFindResource("UnselectAll")?.ToString() : Application.Current.TryFindResource("SelectAll")?.ToString();
         }
     }
 }
