@@ -215,9 +215,9 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
 
                 var objTestEffect = new TestEffect() { Device = UtilityFunctions.ConvertDevice(ApplicationSetting._instance.CurrentDevice), RegionId = Convert.ToUInt32((selectedBulb as LightBulb).ID) };
 
-                var _client = new LightingEffectsClient();
+                var lightingEffectsClient = new LightingEffectsClient();
 
-                _client.TestEffect(objTestEffect);
+                lightingEffectsClient.TestEffect(objTestEffect);
                 e.Handled = true;
                 return;
             }
@@ -230,23 +230,23 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
                 else
                 {//Clear all selections in the UI but dont fire the change event to set the UI bulb
                     _ignoreSelectionChanged = true;
-                    foreach (var test in ConnectedBulbs.Items)
+                    foreach (var bulb in ConnectedBulbs.Items)
                     {
-                        var item = GetListBoxItemFromBulb(test as LightBulb);
+                        var item = GetListBoxItemFromBulb(bulb as LightBulb);
                         if (item != null)
                         {
                             item.IsSelected = false;
                         }
                     }
-                    ListBoxItem item2 = sender as ListBoxItem;
-                    if (item2 == null)
+                    ListBoxItem clickedItem = sender as ListBoxItem;
+                    if (clickedItem == null)
                     {
                         RzLogger.WriteLine("ListItemLeftButtonDown listnoxitem is null");
                         return;
                     }
                     _ignoreSelectionChanged = false;
 
-                    item2.IsSelected = true;
+                    clickedItem.IsSelected = true;
                 }
             }
         }
@@ -262,9 +262,9 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
 
             var objTestEffect = new TestEffect() { Device = UtilityFunctions.ConvertDevice(ApplicationSetting._instance.CurrentDevice), RegionId = Convert.ToUInt32((selectedBulb as LightBulb).ID) };
            
-            var _client = new LightingEffectsClient();
+            var lightingEffectsClient = new LightingEffectsClient();
 
-            _client.TestEffect(objTestEffect);
+            lightingEffectsClient.TestEffect(objTestEffect);
         }
 
         private void ConnectedBulbs_SelectionChanged(object sender, SelectionChangedEventArgs e)
