@@ -34,7 +34,7 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
         Device objDevice = null;
         bool dragStarted;
         LedBrightnessPhilipsHueClient _ledClient;
-        LedBrightnessRegion _ledGetter;
+        LedBrightnessRegion _ledBrightnessRegion;
         bool _ignoreSelectionChanged;
 
         public void OnLoad()
@@ -95,14 +95,14 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
                     RzLogger.WriteLine("OnLoad hue: Device is null");
                     return;
                 }
-                _ledGetter = _ledClient.GetByDeviceHandleAndRegion(objDevice.Handle, Convert.ToUInt32((ConnectedBulbs.SelectedItems[0] as LightBulb).ID));
+                _ledBrightnessRegion = _ledClient.GetByDeviceHandleAndRegion(objDevice.Handle, Convert.ToUInt32((ConnectedBulbs.SelectedItems[0] as LightBulb).ID));
                 if (DataContext == null)
                 {
                     RzLogger.WriteLine("OnLoad hue: Datacontext is null");
                     return;
                 }
                 (DataContext as HueViewModel).IsUICall = false;
-                BrightnessSlider.Value = Convert.ToInt32(_ledGetter.Brightness);
+                BrightnessSlider.Value = Convert.ToInt32(_ledBrightnessRegion.Brightness);
                 (DataContext as HueViewModel).IsUICall = true;
             }
             catch (Exception ex)
@@ -118,7 +118,7 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
 
         private void Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            if (!dragStarted && (DataContext as HueViewModel).IsUICall && _ledGetter != null)
+            if (!dragStarted && (DataContext as HueViewModel).IsUICall && _ledBrightnessRegion != null)
             {
                 try
                 {
