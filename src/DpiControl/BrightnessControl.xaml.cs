@@ -166,17 +166,17 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
             }
         }
 
-        private void Slider_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
+        private void Slider_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
         }
-        private void helpBtn_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        private void helpBtn_MouseEnter(object sender, MouseEventArgs e)
         {
             HelpBtnTooltip.IsOpen = true;
             HelpBtnTooltip.PlacementTarget = helpBtn;
-            HelpBtnTooltip.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
+            HelpBtnTooltip.Placement = PlacementMode.Right;
         }
 
-        private void helpBtn_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        private void helpBtn_MouseLeave(object sender, MouseEventArgs e)
         {
             HelpBtnTooltip.IsOpen = false;
         }
@@ -185,10 +185,10 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
         {
             HelpBtnTooltip.IsOpen = true;
             HelpBtnTooltip.PlacementTarget = helpBtn;
-            HelpBtnTooltip.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
+            HelpBtnTooltip.Placement = PlacementMode.Right;
         }
 
-        private void GridTile_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void GridTile_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             e.Handled = false;
         }
@@ -251,7 +251,7 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
             }
         }
 
-        private void testButton_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void testButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             var selectedBulb = (sender as Button)?.DataContext;
             if (selectedBulb == null)
