@@ -126,7 +126,7 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
                     {
                         var selectedBulbIds = ConnectedBulbs.SelectedItems.Cast<LightBulb>().Select(x => Convert.ToUInt32(x.ID));
 
-                        var objLedBR = new LedBrightnessRegion() { Device = objDevice, RegionId = Convert.ToUInt32((ConnectedBulbs.SelectedItems[0] as LightBulb).ID) };
+                        var objLedBR = new LedBrightnessRegion() { RegionId = Convert.ToUInt32((ConnectedBulbs.SelectedItems[0] as LightBulb).ID) };
                         objLedBR.Device = UtilityFunctions.ConvertDevice(objDevice);
                         objLedBR.Brightness = Convert.ToUInt32(((Slider)sender).Value);
                         objLedBR.State = 1;
@@ -151,7 +151,7 @@ namespace Ixtelin.Synapse3.Hue.BrightnessUsercontrol
 
                     var selectedBulbIds = ConnectedBulbs.SelectedItems.Cast<LightBulb>().Select(x => Convert.ToUInt32(x.ID));
 
-                    var objLedBR = new LedBrightnessRegion() { Device = objDevice, RegionId = Convert.ToUInt32((ConnectedBulbs.SelectedItems[0] as LightBulb).ID) };
+                    var objLedBR = new LedBrightnessRegion() { RegionId = Convert.ToUInt32((ConnectedBulbs.SelectedItems[0] as LightBulb).ID) };
                     objLedBR.Device = UtilityFunctions.ConvertDevice(objDevice);
                     objLedBR.Brightness = Convert.ToUInt32(((Slider)sender).Value);
                     objLedBR.State = 1;
